@@ -1,0 +1,7 @@
+using System;
+
+namespace Dratavo.SocketMessages {
+    public class ContractParserException : Exception {
+        public ContractParserException(string message) : base(message) { }
+    }
+}

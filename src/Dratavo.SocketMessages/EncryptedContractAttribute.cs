@@ -1,0 +1,5 @@
+using System;
+
+namespace Dratavo.SocketMessages {
+    public class EncryptedContractAttribute : Attribute {}
+}
