@@ -1,0 +1,3 @@
+namespace Dratavo.SocketInterface {
+    public interface IContract {}
+}

@@ -1,0 +1,7 @@
+using System.Security.Cryptography;
+
+namespace Dratavo.SocketInterface {
+    public interface ISocketInterface {
+        SymmetricAlgorithm EncryptionAlgorithm { get; }
+    }
+}
