@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Dratavo.SocketInterface;
@@ -36,18 +34,6 @@ namespace Dratavo.SocketMessages.Tests {
         readonly SymmetricAlgorithm _encryptionAlgorithm = Aes.Create();
 
         public SymmetricAlgorithm EncryptionAlgorithm { get { return _encryptionAlgorithm; } }
-
-        public static string CaptureLog(Action action) {
-            var original = Console.Error;
-            var writer = new StringWriter();
-            Console.SetError(writer);
-            try {
-                action();
-            } finally {
-                Console.SetError(original);
-            }
-            return writer.ToString();
-        }
     }
 }
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text;
 using Dratavo.SocketInterface;
 using Newtonsoft.Json.Linq;
@@ -6,6 +8,18 @@ using Xunit;
 namespace Dratavo.SocketMessages.Tests {
     public class DispatchTests {
         readonly CallerSocket _socket = new CallerSocket();
+
+        static string CaptureLog(Action action) {
+            var original = Console.Error;
+            var writer = new StringWriter();
+            Console.SetError(writer);
+            try {
+                action();
+            } finally {
+                Console.SetError(original);
+            }
+            return writer.ToString();
+        }
 
         [Fact]
         public void BinaryDispatchHandsTheSocketAndTheDecryptedContract() {
@@ -51,10 +65,10 @@ namespace Dratavo.SocketMessages.Tests {
             ContractDispatcher.AddContractDispatcher<Handshake>((socket, contract) => calls++);
             var type = Contract<TextContract>.MessageType;
 
-            var mismatch = CallerSocket.CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 65 }, type, true)));
-            var invalid = CallerSocket.CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 32 }, type, false)));
-            var parserFailure = CallerSocket.CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[0], type, false)));
-            var corrupt = CallerSocket.CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 0x0F }, Contract<Handshake>.MessageType, true)));
+            var mismatch = CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 65 }, type, true)));
+            var invalid = CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 32 }, type, false)));
+            var parserFailure = CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[0], type, false)));
+            var corrupt = CaptureLog(() => ContractDispatcher.TryDispatch(_socket, Message.FromOutgoing(0, new byte[] { 0x0F }, Contract<Handshake>.MessageType, true)));
 
             Assert.Equal(0, calls);
             Assert.StartsWith("DEBUG", mismatch);
@@ -78,7 +92,7 @@ namespace Dratavo.SocketMessages.Tests {
             var calls = 0;
             ContractDispatcher.AddContractDispatcher<ConnectContract>((socket, contract) => calls++);
 
-            var malformed = CallerSocket.CaptureLog(() => ContractDispatcher.TryDispatch(_socket, "{\"TypeID\": oops"));
+            var malformed = CaptureLog(() => ContractDispatcher.TryDispatch(_socket, "{\"TypeID\": oops"));
             ContractDispatcher.TryDispatch(_socket, "{\"TypeID\":12345,\"Body\":{\"SessionID\":\"abc\"}}");
 
             Assert.Equal(0, calls);
@@ -96,7 +110,7 @@ namespace Dratavo.SocketMessages.Tests {
             Assert.Equal("abc", received.SessionID);
 
             received = null;
-            var log = CallerSocket.CaptureLog(() => dispatcher.Dispatch(JObject.Parse("{\"SessionID\":{\"nested\":1}}")));
+            var log = CaptureLog(() => dispatcher.Dispatch(JObject.Parse("{\"SessionID\":{\"nested\":1}}")));
             Assert.Null(received);
             Assert.StartsWith("WARN", log);
         }
