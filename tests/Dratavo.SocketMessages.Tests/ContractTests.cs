@@ -49,6 +49,7 @@ namespace Dratavo.SocketMessages.Tests {
             var encrypted = contract.ToMessage(0, algorithm);
 
             Assert.NotEqual(plain, encrypted.GetBody());
+            Assert.NotEqual(encrypted.GetBody(), contract.ToMessage(0, algorithm).GetBody());
             Assert.Equal("hidden", SecretContract.FromMessage(encrypted, algorithm).Secret);
         }
 
