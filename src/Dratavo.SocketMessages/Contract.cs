@@ -17,9 +17,9 @@ namespace Dratavo.SocketMessages {
 
         static Contract() {
             var hashSource = Encoding.ASCII.GetBytes(typeof(T).FullName);
-            var scsa = Attribute.GetCustomAttributes(typeof(T), typeof(ServiceContractAttribute)).FirstOrDefault() as ServiceContractAttribute;
-            if (scsa != null && scsa.Name != null)
-                hashSource = Encoding.ASCII.GetBytes(typeof(T).Namespace + "." + scsa.Name);
+            var serviceContract = Attribute.GetCustomAttributes(typeof(T), typeof(ServiceContractAttribute)).FirstOrDefault() as ServiceContractAttribute;
+            if (serviceContract != null && serviceContract.Name != null)
+                hashSource = Encoding.ASCII.GetBytes(typeof(T).Namespace + "." + serviceContract.Name);
             var hashed = MurmurHash2.GetHashCode(ref hashSource, hashSource.Length, 1);
 
             MessageType = (int)hashed;
