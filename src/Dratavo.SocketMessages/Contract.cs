@@ -77,7 +77,7 @@ namespace Dratavo.SocketMessages {
             return true;
         }
 
-        /// <summary>Parses a Dratavo Broadcast Protcol Contract Message containing a serialized contract and returns it as the correct type.</summary>
+        /// <summary>Parses a Dratavo Broadcast Protocol Contract Message containing a serialized contract and returns it as the correct type.</summary>
         /// <param name="message">Message with the body representing the serialized contract.</param>
         /// <param name="encryptionAlgorithm">Decryption key, if the message is encrypted.</param>
         public static T FromMessage(Message message, SymmetricAlgorithm encryptionAlgorithm = null) {
